@@ -52,9 +52,10 @@ static class Run
 		return System.Array.FindAll(Object.FindObjectsOfType<Player>(), p => left == 0 > p.transform.position.x);
 	}
 
-	public static void contact(Player player)
+	/// <summary>The player's head and body start or stop touching something.</summary>
+	public static void contact(Player player, bool touching)
 	{
 		foreach (GameObject part in new[] { player.head, player.body })
-			part.SendMessage("OnCollisionEnter2D");
+			part.SendMessage(touching ? "OnCollisionEnter2D" : "OnCollisionExit2D");
 	}
 }
