@@ -83,6 +83,7 @@ public class MatchTests
 		Player player = Run.team(false)[0];	// (2, 1), UpArrow
 		Rigidbody2D body = player.body.rigidbody2D;
 		Transform mainLeg = player.mainLegHinge.transform;
+		Assert.True(player.body.transform.localScale.x > 0 && Run.team(true)[0].body.transform.localScale.x < 0);	// facing each other
 
 		Input.setKey(KeyCode.UpArrow, true);
 		Run.seconds(0.1f);

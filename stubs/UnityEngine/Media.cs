@@ -33,7 +33,7 @@ namespace UnityEngine {
         public Bounds bounds { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) =>
-            new Sprite { bounds = new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0)) };
+            new Sprite { bounds = new Bounds { size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0) } };
     }
 
     public class SpriteRenderer : Component {
@@ -45,7 +45,7 @@ namespace UnityEngine {
             get {
                 Vector3 size = sprite ? sprite.bounds.size : Vector3.zero;
                 Vector3 scale = transform.lossyScale;
-                return new Bounds(transform.position, new Vector3(System.Math.Abs(size.x * scale.x), System.Math.Abs(size.y * scale.y), 0));
+                return new Bounds { size = new Vector3(System.Math.Abs(size.x * scale.x), System.Math.Abs(size.y * scale.y), 0) };
             }
         }
     }
