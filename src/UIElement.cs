@@ -146,7 +146,7 @@ public class UIElement : MonoBehaviour {
         if (!collider) {
             return Vector2.zero;
         }
-        return view.WorldToScreenPoint(new Vector3(collider.size.x, collider.size.y, 10));
+        return view.WorldToScreenPoint(new Vector3(collider.size.x, collider.size.y, 10)) - view.WorldToScreenPoint(new Vector3(0, 0, 10));
     }
 
     private Vector2 getContainerPixelPosition_() {
