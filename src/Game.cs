@@ -164,9 +164,9 @@ public class Game : MonoBehaviour
 		// Checking whether the ball went behind one of the goal lines
 		if (state_ == State.game)
 		{
-			       // Only checked during State.game, so each crossing scores once; the state
-			       // change stops repeats until spawn_ resets the ball.
-			       if (leftSideXLimit > ball.transform.position.x)		// The ball is behind the left player
+			// Only checked during State.game, so each crossing scores once; the state
+			// change stops repeats until spawn_ resets the ball.
+			if (leftSideXLimit > ball.transform.position.x)		// The ball is behind the left player
 			{
 				if (leftSideYGoalLimit > ball.transform.position.y)		// The ball is below the top limit
 				{
