@@ -398,7 +398,7 @@ public class Game : MonoBehaviour
 		int playerZGroupUp = 22;
 		float playerMinimumX = 2;
 		// With 2 players per team, span = 3.5, so the left players sit at x = -2 and -5.5.
-		float playerYSpan = 7f/playerCountPerTeam;	// half-ground height in Unity, devided by 1 or 2
+		float playerXSpan = 7f/playerCountPerTeam;	// half-ground width in Unity, devided by 1 or 2
 
 
 		// Giving a random team to each side
@@ -423,7 +423,7 @@ public class Game : MonoBehaviour
 		for (int i = 0; i < playerCountPerTeam; ++i)
 		{
 			GameObject player = Instantiate(	playerTemplate,
-								new Vector3(-playerMinimumX - playerYSpan * i, -1, 0),
+								new Vector3(-playerMinimumX - playerXSpan * i, -1, 0),
 								Quaternion.identity	) as GameObject;
 
 			Player playerComp = player.GetComponent<Player>();
@@ -479,7 +479,7 @@ public class Game : MonoBehaviour
 		// Initiating new players
 		for (int i = 0; i < playerCountPerTeam; ++i)
 		{
-			GameObject player = Instantiate(playerTemplate, new Vector3(playerMinimumX + playerYSpan * i, -1, 0), Quaternion.identity) as GameObject;
+			GameObject player = Instantiate(playerTemplate, new Vector3(playerMinimumX + playerXSpan * i, -1, 0), Quaternion.identity) as GameObject;
 
 			Player playerComp = player.GetComponent<Player>();
 
